@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class LaserData {
+
+    public LaserConfig _LaserConfig;
+
+}
