@@ -1,0 +1,8 @@
+/// <summary>
+/// One booster row: row BoosterID-1.
+/// </summary>
+public class AddtionConfig
+{
+	public string numericalValue;
+	public string consumptionValue;
+}
