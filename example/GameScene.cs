@@ -188,7 +188,7 @@ public static class GameScene
 
     public static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
 
-    // Clicks the Button at that hierarchy path, or whose path ends with it, then runs a frame.
+    // Clicks the Button at that hierarchy path, or whose path ends with it.
     public static string Click(string path)
     {
         var button = Host.objects.Select(g => g.GetComponent<Button>())
@@ -197,7 +197,6 @@ public static class GameScene
         if (!button.gameObject.activeInHierarchy) return path + " is not shown";
         if (!button.interactable) return path + " is off";
         button.onClick.Invoke();
-        Host.Frame();
         return "clicked " + Path(button.transform);
     }
 }

@@ -90,7 +90,7 @@ public class LaserUnit : MonoBehaviour {
             Transform cell = pool.Spawn(prefab);
             pool.Despawn(cell, 3.0f);
             cell.localPosition = list_slices_0[0].gameObjects[0].transform.localPosition;
-            cell.GetComponent<SplashEffectCtrl>().setColorByItemType(item.type,this.gameObject.name == "LaserHorizonUnit "?1:0);
+            cell.GetComponent<SplashEffectCtrl>().setColorByItemType(item.type,this.gameObject.name == "LaserHorizonUnit"?1:0);
 
             if (list_slices_0[0].gameObjects[0].name.StartsWith("Big"))
             {

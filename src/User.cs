@@ -55,9 +55,9 @@ public class User
 			fruitBenifit = 75+3*x;
 		});
 		// Counts from the loginOutTime written at the last save. Integer math truncates at each
-		// step: a Seconds value of 30 with fruitBenifit 87 gives 30*87/60 = 43.
+		// step: 30 seconds away with fruitBenifit 87 gives 30*87/60 = 43.
 		TimeSpan ts = DateTime.Now-loginOutTime;
-		offlineBenefit =  ts.Seconds * (int)fruitBenifit /60 * (int)minFruitBenifit;
+		offlineBenefit =  (int)ts.TotalSeconds * (int)fruitBenifit /60 * (int)minFruitBenifit;
     }
 
     /// <summary>
@@ -154,7 +154,7 @@ public class User
 	public void RecountOffline()
 	{
 		TimeSpan ts = DateTime.Now-loginOutTime;
-		offlineBenefit = ts.Seconds * (int)fruitBenifit /60 *  (int)minFruitBenifit;
+		offlineBenefit = (int)ts.TotalSeconds * (int)fruitBenifit /60 *  (int)minFruitBenifit;
 	}
 
     public void save()
