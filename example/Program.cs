@@ -7,6 +7,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 GameScene.Build();
+// The engine runs its first frame at once: the wait for the first command is no time away.
+Host.Frame();
 string line;
 while ((line = Console.ReadLine()) != null)
 {

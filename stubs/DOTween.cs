@@ -30,15 +30,12 @@ namespace DG.Tweening
 
         void Update()
         {
-            foreach (var t in tweens.ToArray()) Step(t, Time.deltaTime);
-        }
-
-        internal void Step(Tween t, float seconds)
-        {
-            t.elapsed += seconds;
-            t.apply(Math.Min(1, t.elapsed / t.duration));
-            if (t.elapsed < t.duration || !tweens.Remove(t)) return;
-            t.complete?.Invoke();
+            foreach (var t in tweens.ToArray())
+            {
+                t.elapsed += Time.deltaTime;
+                t.apply(Math.Min(1, t.elapsed / t.duration));
+                if (t.elapsed >= t.duration && tweens.Remove(t)) t.complete?.Invoke();
+            }
         }
     }
 
@@ -71,15 +68,10 @@ namespace DG.Tweening
             return Run(target, duration, k => target.normalizedPosition = from + (endValue - from) * k);
         }
 
-        // Stops the target's tweens; with complete, each first jumps to its end.
-        public static int DOKill(this Component target, bool complete)
+        // Stops the target's tweens where they are.
+        public static void DOKill(this Component target, bool complete)
         {
-            if (TweenRunner.instance == null) return 0;
-            var killed = TweenRunner.instance.tweens.FindAll(t => t.target == target);
-            foreach (var t in killed)
-                if (complete) TweenRunner.instance.Step(t, t.duration);
-                else TweenRunner.instance.tweens.Remove(t);
-            return killed.Count;
+            TweenRunner.instance?.tweens.RemoveAll(t => t.target == target);
         }
     }
 }
