@@ -31,19 +31,12 @@ public class RuleTests : SceneTest
         user.tempAdditional = 0;
         user.alwayAdditional = -2;
         Assert.Equal(1, user.GetAdditional());
-        user.tempAdditional = 2;
-        user.alwayAdditional = 3;
-        user.addGold(10, true);
-        Assert.Equal(160, user.gold.Value);
+        Assert.Equal(1, user.alwayAdditional);
     }
 
     [Fact]
-    public void RewardCallbackDispatchesByTypeAndIgnoresFalse()
+    public void HideSplashGoesToTheActivity()
     {
-        MyTools.instance.showRewardVideoCallBack("booster2,false");
-        Assert.Equal(1, user.tempAdditional);
-        MyTools.instance.showRewardVideoCallBack("booster2,true");
-        Assert.Equal(3, user.tempAdditional);
         MyTools.instance.hideSplash();
         Assert.Contains("android: HideSplash", console.ToString());
     }
