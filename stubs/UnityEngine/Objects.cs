@@ -124,8 +124,7 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
-        public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
+        public T GetComponentInChildren<T>() => gameObject.GetComponentsInChildren<T>().FirstOrDefault();
         internal object Clone() => MemberwiseClone();
     }
 
