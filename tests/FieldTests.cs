@@ -14,11 +14,11 @@ public class FieldTests : SceneTest
     static SplashEffectCtrl SplashAt(Vector3 hit) => UnityEngine.Object.FindObjectsOfType<SplashEffectCtrl>()
         .Single(s => s.transform.localPosition.x == hit.x && s.transform.localPosition.y == hit.y);
 
-    // The frames at which the next count things happened.
+    // The frames at which the next count things happened, within two game minutes.
     static List<int> Frames(Func<int> counter, int count)
     {
         var frames = new List<int>();
-        for (int frame = 0; frames.Count < count; frame++)
+        for (int frame = 0; frames.Count < count && frame < 3600; frame++)
         {
             int before = counter();
             Host.Frame();
@@ -66,6 +66,17 @@ public class FieldTests : SceneTest
     }
 
     [Fact]
+    public void AFruitThrownPastASideWallIsRemovedTenSecondsAfterIt()
+    {
+        var fruit = Fruits()[0].gameObject;
+        fruit.GetComponent<Rigidbody2D>().velocity = new Vector2(30, 0);
+        Host.Wait(10);
+        Assert.Contains(fruit, Host.objects);
+        Host.Wait(0.5f);
+        Assert.DoesNotContain(fruit, Host.objects);
+    }
+
+    [Fact]
     public void TapFiresTheUnitAndSplashesTheFruitOnItsLine()
     {
         WaitUntil(() => Fruits().Any(f => Math.Abs(f.transform.position.x) < 0.3f));
@@ -73,11 +84,14 @@ public class FieldTests : SceneTest
         int shots = Shots();
         Host.Tap();
         Assert.Equal(shots + 1, Shots());
+        Assert.True(Find<Transform>("LaserUnit/Laser").gameObject.activeSelf);
         Assert.Contains("sound: normal", console.ToString());
         Assert.DoesNotContain("setVibrator", console.ToString());
         var splash = SplashAt(hit);
         Assert.Equal(0, splash.transform.rotation.eulerAngles.z);
         Assert.Equal(0.1f, splash.GetComponent<SpriteRenderer>().color.g);
+        Host.Wait(0.3f);
+        Assert.False(Find<Transform>("LaserUnit/Laser").gameObject.activeSelf);
     }
 
     [Fact]
@@ -118,6 +132,8 @@ public class FieldTests : SceneTest
         Assert.False(Find<Transform>("laserHorizon/lock").gameObject.activeSelf);
         Assert.Equal("4.00secs", Find<Text>("laserHorizon/Data").text);
         Assert.True(Find<Transform>("LaserHorizonUnit/Left").gameObject.activeSelf);
+        CatchOne();
+        Assert.False(Find<Button>("laserHorizon/Button").interactable);
     }
 
     [Fact]
@@ -132,6 +148,9 @@ public class FieldTests : SceneTest
         Assert.Equal("Level     2", Find<Text>("UI/Level").text);
         Assert.False(Find<Button>("LevelUp").interactable);
         Assert.Contains("Level Up!", Host.objects.Where(g => g.activeSelf).Select(g => g.GetComponent<TextMesh>()?.text));
+        Assert.Equal(0, user.exp.Value);
         Assert.Equal(2.5f, Host.objects.Single(g => g.name == "Big").transform.localScale.x);
+        WaitUntil(() => Host.objects.All(g => g.name != "Big"));
+        Assert.Contains("<Color=#FED700FF>2</Color>", Host.objects.Where(g => g.activeSelf).Select(g => g.GetComponent<TextMesh>()?.text));
     }
 }

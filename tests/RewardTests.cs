@@ -14,9 +14,9 @@ public class RewardTests : SceneTest
         Host.Pause(false);
     }
 
-    static void ShowBonus()
+    static void ShowBonus(int count = 100)
     {
-        user.collectFruitNum.Value = 99;
+        user.collectFruitNum.Value = count - 1;
         CatchOne();
         Click("BonusButton");
         Host.Wait(2.1f);
@@ -25,18 +25,21 @@ public class RewardTests : SceneTest
     [Fact]
     public void PauseSavesAndResumeOffersTheWholeTimeAway()
     {
+        Click("Apple/Button");
+        ShowBonus();
         Host.Pause(true);
         Assert.True(ES2.Exists("User.txt?tag=loginOutTime"));
         AwayFor(3605);
-        Assert.Equal(3605 * 75 / 60, user.offlineBenefit);
+        Assert.False(Shown("Bonus"));
+        Assert.Equal(3605 * 75 / 60 * 2, user.offlineBenefit);
         Assert.False(Shown("Offline/Collect"));
         Host.Wait(2.1f);
-        Assert.Equal("$4.51K", Find<Text>("Offline/Benifit").text);
+        Assert.Equal("$9.01K", Find<Text>("Offline/Benifit").text);
         float gold = user.gold.Value;
         Click("Offline/Collect");
-        Assert.Equal(gold + 2253, user.gold.Value);
+        Assert.Equal(gold + 4506 * 2, user.gold.Value);
         Assert.False(Shown("Offline"));
-        Assert.Contains("offline_collect&{\"coin\":2253,\"rv_ready\":true,\"multiple\":1}", console.ToString());
+        Assert.Contains("offline_collect&{\"coin\":9012,\"rv_ready\":true,\"multiple\":1}", console.ToString());
     }
 
     [Fact]
@@ -58,6 +61,7 @@ public class RewardTests : SceneTest
         float gold = user.gold.Value;
         Click("Offline/Double");
         Assert.Contains("android: showRewardVideo offline", console.ToString());
+        Assert.Contains("offline_collect&{\"coin\":87,\"rv_ready\":true,\"multiple\":2}", console.ToString());
         Assert.Equal(gold + 87 + 87, user.gold.Value);
         Assert.False(Shown("Offline"));
     }
@@ -81,12 +85,13 @@ public class RewardTests : SceneTest
     [Fact]
     public void HundredFruitsShowTheBonusAndCollectPaysIt()
     {
+        Click("Apple/Button");
         ShowBonus();
         Assert.False(Shown("BonusButton"));
-        Assert.Equal("$100", Find<Text>("Bonus/Benifit").text);
+        Assert.Equal("$200", Find<Text>("Bonus/Benifit").text);
         float gold = user.gold.Value;
         Click("Bonus/Collect");
-        Assert.Equal(gold + 100, user.gold.Value);
+        Assert.Equal(gold + 200, user.gold.Value);
         Assert.Equal(0, user.collectFruitNum.Value);
         Assert.False(Shown("Bonus"));
     }
@@ -94,11 +99,13 @@ public class RewardTests : SceneTest
     [Fact]
     public void BonusDoubleCollectPaysTwiceThroughARewardVideo()
     {
-        ShowBonus();
+        Click("fruitBenifit/Button");
+        ShowBonus(150);
+        Assert.Equal("$130", Find<Text>("Bonus/Benifit").text);
         float gold = user.gold.Value;
         Click("Bonus/Double");
-        Assert.Equal(gold + 200 + 200, user.gold.Value);
-        Assert.Contains("bonus_collect&{\"coin\":200,\"rv_ready\":true,\"multiple\":2}", console.ToString());
+        Assert.Equal(gold + 260 + 260, user.gold.Value);
+        Assert.Contains("bonus_collect&{\"coin\":260,\"rv_ready\":true,\"multiple\":2}", console.ToString());
     }
 
     [Fact]
@@ -114,7 +121,9 @@ public class RewardTests : SceneTest
         user.collectFruitNum.Value = 149;
         CatchOne();
         Assert.True(Shown("BonusButton"));
-        Host.Wait(10);
+        Host.Wait(5);
+        Assert.InRange(Find<Slider>("BonusButton").value, 0.4f, 0.6f);
+        Host.Wait(5);
         Assert.False(Shown("BonusButton"));
         Assert.InRange(user.collectFruitNum.Value, 0, 13);
     }

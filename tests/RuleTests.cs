@@ -47,6 +47,7 @@ public class RuleTests : SceneTest
         Host.Frame();
         Assert.Equal(0, Object.FindObjectsOfType<CanvasScaler>()[0].matchWidthOrHeight);
         Assert.Equal(57, Find<Text>("UI/Gold").fontSize);
+        Assert.Equal(new Vector2(1, 1), Find<RectTransform>("UI/Gold").anchorMax);
         var section = Find<UICanvasScale>("Content/Shop");
         Assert.Equal(new Vector2(1, 1), section.GetComponent<RectTransform>().anchorMax);
         section.screenRatioScale = true;

@@ -23,10 +23,12 @@ public class SaveTests : SceneTest
     [Fact]
     public void AutosavesEveryThirtySeconds()
     {
+        user.setLoginOutTime(System.DateTime.Now.AddHours(-1));
         Host.Wait(29.5f);
         Assert.False(ES2.Exists("User.txt"));
         Host.Wait(1);
         Assert.True(ES2.Exists("User.txt"));
+        Assert.InRange((System.DateTime.Now - user.loginOutTime).TotalSeconds, 0, 5);
     }
 
     [Fact]
@@ -34,6 +36,7 @@ public class SaveTests : SceneTest
     {
         Click("Apple/Button");
         Click("Shop2/Button");
+        Click("Booster3/Button");
         Click("TapTip");
         Assert.False(Find<Transform>("TapTip").gameObject.activeSelf);
         float gold = user.gold.Value;
@@ -42,7 +45,8 @@ public class SaveTests : SceneTest
         Assert.Equal(gold, user.gold.Value);
         Assert.Equal(1, user.getItemBuyCount(ItemType.Apple).Value);
         Assert.Equal(2, user.minFruitBenifit);
-        Assert.Equal(20, user.diamond.Value);
+        Assert.Equal(10, user.diamond.Value);
+        Assert.Equal(2, user.alwayAdditional);
         Assert.False(Find<Transform>("TapTip").gameObject.activeSelf);
     }
 
