@@ -27,6 +27,8 @@ public class FieldTests : SceneTest
         return frames;
     }
 
+    static IEnumerable<string> Popups() => Host.objects.Where(g => g.activeSelf).Select(g => g.GetComponent<TextMesh>()?.text);
+
     int Shots() => Regex.Matches(console.ToString(), "sound: laser").Count;
 
     // The frames between the unit's second and third shots.
@@ -45,7 +47,7 @@ public class FieldTests : SceneTest
         Assert.Equal(100 + caught, user.gold.Value);
         Assert.Equal(caught, user.exp.Value);
         Assert.All(Fruits(), f => Assert.Equal(ItemType.Apple, f.type));
-        Assert.Contains("<Color=#FED700FF>1</Color>", Host.objects.Select(g => g.GetComponent<TextMesh>()?.text));
+        Assert.Contains("<Color=#FED700FF>1</Color>", Popups());
     }
 
     [Fact]
@@ -147,10 +149,14 @@ public class FieldTests : SceneTest
         Assert.Equal(2, user.curLevel.Value);
         Assert.Equal("Level     2", Find<Text>("UI/Level").text);
         Assert.False(Find<Button>("LevelUp").interactable);
-        Assert.Contains("Level Up!", Host.objects.Where(g => g.activeSelf).Select(g => g.GetComponent<TextMesh>()?.text));
+        Assert.Contains("Level Up!", Popups());
         Assert.Equal(0, user.exp.Value);
         Assert.Equal(2.5f, Host.objects.Single(g => g.name == "Big").transform.localScale.x);
         WaitUntil(() => Host.objects.All(g => g.name != "Big"));
-        Assert.Contains("<Color=#FED700FF>2</Color>", Host.objects.Where(g => g.activeSelf).Select(g => g.GetComponent<TextMesh>()?.text));
+        Assert.Contains("<Color=#FED700FF>2</Color>", Popups());
+        Host.Wait(3);
+        Assert.DoesNotContain("Level Up!", Popups());
+        Host.KeyUp(KeyCode.Space);
+        Assert.Contains("Level Up!", Popups());
     }
 }
