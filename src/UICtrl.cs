@@ -103,6 +103,7 @@ public class UICtrl : MonoBehaviour
 	public void onClickBoostUIButton()
 	{
 		CenterOnItem (boosterCenter ,0);
+        selectTitle(2);
 	}
 
 	public void onClickShopUIButton()
@@ -113,8 +114,7 @@ public class UICtrl : MonoBehaviour
 
     void selectTitle(int index)
     {
-        // Assumes titles holds at least four images, since index 2 has no matching button here and
-        // 3 is the shop.
+        // Assumes titles holds at least four images: fruits, lasers, boosters and the shop.
         for (int i=0;i<4;i++)
         {
             titles[i].enabled = (i == index);

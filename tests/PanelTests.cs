@@ -52,5 +52,9 @@ public class PanelTests : SceneTest
         Click("FruitsTab");
         Host.Wait(1.1f);
         Assert.Equal(0.04f, scroll.normalizedPosition.x, 3);
+        Click("BoostersTab");
+        Host.Wait(1.1f);
+        Assert.Equal(2 / 3f, scroll.normalizedPosition.x, 3);
+        Assert.Equal(new[] { false, false, true, false }, titles.Select(t => t.enabled));
     }
 }
