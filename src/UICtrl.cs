@@ -390,9 +390,8 @@ public class UICtrl : MonoBehaviour
 	{
 		bonusButton.SetActive (false);
 		GM.instance.dataManager.getCurUser ().collectFruitNum.Value = 0;
-		// CancelInvoke without arguments cancels every pending Invoke on this component, including
-		// the collect-button reveals.
-		CancelInvoke ();
+		// Cancels only the auto-close, so a collect-button reveal still pending stays.
+		CancelInvoke ("CloseBonusButton");
 	}
 
 	public void showBonusUI()
@@ -406,7 +405,7 @@ public class UICtrl : MonoBehaviour
 		int bonusGold = (100+30*GM.instance.dataManager.getCurUser().getItemBuyCount(ItemType.fruitBenifit).Value) * (int)multiplier;
 		bonusGold *= Mathf.CeilToInt (GM.instance.dataManager.getCurUser ().curLevel.Value / levelPerParam);
 		bonusButton.SetActive (false);
-		CancelInvoke ();
+		CancelInvoke ("CloseBonusButton");
 		bonusUi.SetActive (bonusGold == 0 ? false : true);
 		bonusUi.transform.Find ("Collect").gameObject.SetActive (false);
 		if (bonusGold != 0) {

@@ -126,6 +126,17 @@ public class RewardTests : SceneTest
         Host.Wait(5);
         Assert.False(Shown("BonusButton"));
         Assert.InRange(user.collectFruitNum.Value, 0, 13);
+        // Its close still pending at a resume, or a click on it in the count-up, keeps the offline Collect.
+        user.collectFruitNum.Value = 150;
+        Host.Wait(9);
+        AwayFor(70);
+        Host.Wait(2.1f);
+        Assert.True(Shown("Offline/Collect"));
+        AwayFor(70);
+        user.collectFruitNum.Value = 150;
+        Click("BonusButton");
+        Host.Wait(2.1f);
+        Assert.True(Shown("Offline/Collect"));
     }
 
     [Fact]
