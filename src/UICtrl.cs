@@ -348,11 +348,13 @@ public class UICtrl : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Unlike the click variants, this payout does not apply the apple multiplier.
+	/// Like the click variants, this payout applies the apple multiplier.
 	/// </summary>
 	public void onOfflineDoubleCollect()
 	{
 		int offlineBenifit = Mathf.CeilToInt (GM.instance.dataManager.getCurUser ().offlineBenefit*2 * GM.instance.dataManager.getCurUser ().curLevel.Value/levelPerParam);
+		FruitConfig appleFruit = GM.instance.dataApi.slicerData._FruitConfig[0]; // apple
+		offlineBenifit *= Mathf.FloorToInt(GM.instance.dataManager.getCurUser().getItemBenifit(ItemType.Apple,float.Parse(appleFruit.initialValue),float.Parse(appleFruit.valueGrowth)));
 		MyTools.instance.offlineData(offlineBenifit, true, 2);
 		GM.instance.dataManager.getCurUser ().addGold (offlineBenifit , false);
 		offlineUi.SetActive (false);

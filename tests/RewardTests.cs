@@ -57,12 +57,14 @@ public class RewardTests : SceneTest
     [Fact]
     public void DoubleCollectPaysTwiceThroughARewardVideo()
     {
+        Click("Apple/Button");
+        Click("Apple/Button");
         AwayFor(70);
         float gold = user.gold.Value;
         Click("Offline/Double");
         Assert.Contains("android: showRewardVideo offline", console.ToString());
-        Assert.Contains("offline_collect&{\"coin\":87,\"rv_ready\":true,\"multiple\":2}", console.ToString());
-        Assert.Equal(gold + 87 + 87, user.gold.Value);
+        Assert.Contains("offline_collect&{\"coin\":783,\"rv_ready\":true,\"multiple\":2}", console.ToString());
+        Assert.Equal(gold + 783 + 783, user.gold.Value);
         Assert.False(Shown("Offline"));
     }
 
