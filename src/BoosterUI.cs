@@ -139,8 +139,16 @@ public class BoosterUI : MonoBehaviour
 		if (boosterLastTime >= lastTime*60) {
 			boosterLastTime = lastTime*60;
 			CancelInvoke ("StartBooster");
-			// Drops the ad multiplier back to 1; the permanent one is unaffected.
+			// Drops the ad multiplier back to that of the other ad booster while it still counts down,
+			// else to 1; the permanent one is unaffected.
 			GM.instance.dataManager.getCurUser ().tempAdditional = 1;
+			foreach (BoosterUI other in FindObjectsOfType<BoosterUI> ())
+			{
+				if (other.boosterLastTime < other.lastTime*60)
+				{
+					GM.instance.dataManager.getCurUser ().tempAdditional = int.Parse(GM.instance.dataApi.slicerData._AddtionConfig[other.BoosterID-1].numericalValue);
+				}
+			}
 			boosterBtn.GetComponent<Button> ().interactable = true;
 			boosterBtn.GetComponent<Image> ().sprite = enableSprite;
 		}

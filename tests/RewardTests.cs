@@ -164,6 +164,7 @@ public class RewardTests : SceneTest
     [Fact]
     public void AdBoosterMultipliesGoldUntilItsCountdownEnds()
     {
+        Click("Booster1/Button");
         Click("Booster2/Button");
         Host.Frame();
         Assert.Equal(3, user.tempAdditional);
@@ -174,8 +175,11 @@ public class RewardTests : SceneTest
         Host.Wait(30);
         Assert.InRange(Find<Image>("Booster2/Image").fillAmount, 0.45f, 0.55f);
         Host.Wait(31);
-        Assert.Equal(1, user.tempAdditional);
+        Assert.Equal(2, user.tempAdditional);
         Assert.True(Find<Button>("Booster2/Button").interactable);
+        Host.Wait(240);
+        Assert.Equal(1, user.tempAdditional);
+        Assert.True(Find<Button>("Booster1/Button").interactable);
     }
 
     [Fact]
