@@ -50,9 +50,10 @@ public class FruitUI : MonoBehaviour {
 			return;
 		}
 
-		// Gold is taken before the count rises, because the price depends on the count.
-		GM.instance.dataManager.getCurUser().addGold (-price, false);
+		// The count rises before gold is taken, so the gold handler weighs the new price; the price
+		// paid was taken above.
 		GM.instance.dataManager.getCurUser ().addItemBuyCount (type);
+		GM.instance.dataManager.getCurUser().addGold (-price, false);
 	}
 
 	void updateData(){

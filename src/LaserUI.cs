@@ -97,8 +97,8 @@ public class LaserUI : MonoBehaviour {
         float gold = GM.instance.dataManager.getCurUser().getItemCal(type,float.Parse(config.initialPrice), float.Parse(config.priceCoefficient));
         if (GM.instance.dataManager.getCurUser().gold.Value < gold)
             return;
-        GM.instance.dataManager.getCurUser().addGold(gold * -1, false);
         GM.instance.dataManager.getCurUser().addItemBuyCount(type);
+        GM.instance.dataManager.getCurUser().addGold(gold * -1, false);
     }
 
     private void updateData()

@@ -30,6 +30,14 @@ public class utils  {
 				randomPoint -= Probs[i] ;
 			}
 		}
+		// A point at the very top (Random.value 1) belongs to the last slot that has a chance.
+		for (int i = Probs.Length - 1; i > 0; i--)
+		{
+			if (Probs[i] > 0)
+			{
+				return i;
+			}
+		}
 		return 0;
 	}
 
