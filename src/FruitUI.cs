@@ -51,7 +51,7 @@ public class FruitUI : MonoBehaviour {
 		}
 
 		// The count rises before gold is taken, so the gold handler weighs the new price; the price
-		// paid was taken above.
+		// paid was worked out above.
 		GM.instance.dataManager.getCurUser ().addItemBuyCount (type);
 		GM.instance.dataManager.getCurUser().addGold (-price, false);
 	}
