@@ -86,7 +86,7 @@ public class LaserUnit : MonoBehaviour {
             Item item = list_slices_0[0].gameObjects[0].GetComponent<Item>();
 
             Transform prefab = GM.instance.dataManager.getCurUser().itemManager.slicerEffectPrefab;
-            SpawnPool pool = PoolManager.Pools["Items"];
+            SpawnPool pool = PoolManager.Pools[GlobalConst.poolName];
             Transform cell = pool.Spawn(prefab);
             pool.Despawn(cell, 3.0f);
             cell.localPosition = list_slices_0[0].gameObjects[0].transform.localPosition;

@@ -513,7 +513,7 @@ public class UICtrl : MonoBehaviour
 		Transform prefab = GM.instance.dataManager.getCurUser ().itemManager.fontEffectPrefab;
 
 
-		SpawnPool spawnEffect = PoolManager.Pools["Items"];
+		SpawnPool spawnEffect = PoolManager.Pools[GlobalConst.poolName];
 		Transform effect = spawnEffect.Spawn (prefab);
 		effect.localPosition = new Vector3 (0, 3, -1);
 		effect.GetComponent<TextMesh> ().text = "Level Up!";
