@@ -36,8 +36,8 @@ public class LaserUI : MonoBehaviour {
             float gold = GM.instance.dataManager.getCurUser().getItemCal(type,float.Parse(config.initialPrice), float.Parse(config.priceCoefficient));
             buyBtn.GetComponentInChildren<Text>().text = utils.NumberToString(gold);
 
-            bool isLock = GM.instance.dataManager.getCurUser().curLevel.Value >= int.Parse(GM.instance.dataApi.slicerData._LaserConfig[(int)type - 6 - 1].unlockLevel);
-            if (isLock == false)
+            bool isUnlocked = GM.instance.dataManager.getCurUser().curLevel.Value >= int.Parse(GM.instance.dataApi.slicerData._LaserConfig[(int)type - 6 - 1].unlockLevel);
+            if (isUnlocked == false)
                 return;
             if (x >= gold)
             {
@@ -64,8 +64,8 @@ public class LaserUI : MonoBehaviour {
 
     private void initLock()
     {
-        bool isLock = GM.instance.dataManager.getCurUser().curLevel.Value >= int.Parse(GM.instance.dataApi.slicerData._LaserConfig[(int)type - 6 - 1].unlockLevel);
-        if (isLock)
+        bool isUnlocked = GM.instance.dataManager.getCurUser().curLevel.Value >= int.Parse(GM.instance.dataApi.slicerData._LaserConfig[(int)type - 6 - 1].unlockLevel);
+        if (isUnlocked)
         {
             locks.gameObject.SetActive(false);
 

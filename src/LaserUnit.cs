@@ -46,8 +46,8 @@ public class LaserUnit : MonoBehaviour {
 
     private void initUnLock()
     {
-        bool isLock = GM.instance.dataManager.getCurUser().curLevel.Value >= int.Parse(data._LaserConfig.unlockLevel);
-        if (isLock)
+        bool isUnlocked = GM.instance.dataManager.getCurUser().curLevel.Value >= int.Parse(data._LaserConfig.unlockLevel);
+        if (isUnlocked)
         {
             this.hide();
             CancelInvoke();
