@@ -68,7 +68,7 @@ public class LaserUnit : MonoBehaviour {
 
     private void repeatEmit()
     {
-        InvokeRepeating("emit", 0, getInternalTime());
+        InvokeRepeating("emit", 0, getIntervalTime());
     }
 
     public void emit()
@@ -111,7 +111,7 @@ public class LaserUnit : MonoBehaviour {
         transform.Find("Laser").gameObject.SetActive(false);
     }
 
-    private float getInternalTime()
+    private float getIntervalTime()
     {
         return float.Parse(data._LaserConfig.initialInterval) * Mathf.Pow(float.Parse(data._LaserConfig.intervalCoefficient), GM.instance.dataManager.getCurUser().getItemBuyCount((ItemType)(uid + 6)).Value);
     }
