@@ -120,8 +120,7 @@ public class BoosterUI : MonoBehaviour
 		MyTools.instance.active_booster ("booster");
 		// For ad boosters, numericalValue is the multiplier and consumptionValue is the duration
 		// in minutes.
-		float adds = int.Parse(GM.instance.dataApi.slicerData._AddtionConfig[BoosterID-1].numericalValue);
-		GM.instance.dataManager.getCurUser ().tempAdditional = (int)adds;
+		GM.instance.dataManager.getCurUser ().tempAdditional = int.Parse(GM.instance.dataApi.slicerData._AddtionConfig[BoosterID-1].numericalValue);
 		lastTime = int.Parse(GM.instance.dataApi.slicerData._AddtionConfig[BoosterID-1].consumptionValue);
 		boosterLastTime = 0;
 		// Ticks once a second starting now; the button stays disabled until the countdown ends.

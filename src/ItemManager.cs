@@ -62,8 +62,6 @@ public class ItemManager : MonoBehaviour {
 	 IEnumerator Spawner()
     {
 
-		SpawnPool shapesPool = PoolManager.Pools[poolName];
-
 		while(true)
 		{
 			initProp();
@@ -95,7 +93,6 @@ public class ItemManager : MonoBehaviour {
     public void SpawnBig()
     {
         int index = (int)utils.Choose(props);
-        SpawnPool shapesPool = PoolManager.Pools[poolName];
 
         Transform inst = Instantiate(listPrefabLight[index]);
         

@@ -18,7 +18,7 @@ public class UICanvasScale : MonoBehaviour {
 		if(screenRatioScale){
 			Rect rect2 = rect;
 			// Height grows by width/height, so at 1920x1080 a height of 10 becomes about 17.8.
-			rect2.height *= (float)Screen.width / (float)Screen.height;
+			rect2.height *= (float)Screen.width / Screen.height;
 			rect2.y -= rect2.height/4;
 			rectTransform.anchorMin = rect2.min / 100;
 			rectTransform.anchorMax = rect2.max / 100;

@@ -270,7 +270,6 @@ public class User
 		{
 			alwayAdditional = 1;
 		}
-		int res = tempAdditional * alwayAdditional;
-		return res;
+		return tempAdditional * alwayAdditional;
 	}
 }
